@@ -1,0 +1,75 @@
+using Newtonsoft.Json;
+using Recekon.Models;
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace Recekon.Controllers
+{
+    /// <summary>
+    /// Manages a batch file in the user's Startup folder that launches the exe.
+    /// </summary>
+    public class StartUpController
+    {
+        private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+
+        public static log4net.ILog Log { get => log;}
+
+        public void EnableOrDisableStartUp(bool needAutoRunWithWindows)
+        {
+            try
+            {
+                Environment.GetFolderPath(Environment.SpecialFolder.Startup).Trim();
+                if (needAutoRunWithWindows)
+                {
+                    CreateFileStartUp();
+                } 
+                else if (File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Startup).Trim() + "\\Startup.Recekon.bat"))
+                {
+                    File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Startup).Trim() + "\\Startup.Recekon.bat");                    
+                }
+
+                // Saved even when the file step failed inside CreateFileStartUp, since that method
+                // catches its own errors.
+                SaveStatusStartUpInSetting(needAutoRunWithWindows);
+            } catch (Exception e)
+            {
+                Controller.log.Error("Start up with win " + e);
+            }
+        }
+
+        private void CreateFileStartUp()
+        {
+            try
+            {
+                StreamWriter writerFileStartUp = new StreamWriter(Environment.GetFolderPath(Environment.SpecialFolder.Startup).Trim() + "\\Startup.Recekon.bat");
+                writerFileStartUp.WriteLine("@echo off");
+                // The cd is needed so the relative Recekon.exe resolves; a path with spaces is
+                // unquoted.
+                writerFileStartUp.WriteLine("cd " + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
+                writerFileStartUp.WriteLine("if exist Recekon.exe start Recekon.exe");
+                writerFileStartUp.WriteLine("exit");
+                writerFileStartUp.Close();
+            }
+            catch (Exception e)
+            {
+                Controller.log.Error("Create File Start Up" + e);
+            }
+        }
+
+        public void SaveStatusStartUpInSetting(bool status)
+        {
+			// Config.txt next to the exe, different from the Sentry\Config.txt used for upgrades.
+			string configPath = AppDomain.CurrentDomain.BaseDirectory + "Config.txt";
+			SettingsRecekon settingsRecekon = new SettingsRecekon(status);
+			File.WriteAllText(configPath, JsonConvert.SerializeObject(settingsRecekon));
+		}
+
+        public bool GetStatusStartUpInSetting()
+        {
+            string configPath = AppDomain.CurrentDomain.BaseDirectory + "Config.txt";
+            // Missing file means false; a corrupt file throws to the caller.
+            return File.Exists(configPath) && JsonConvert.DeserializeObject<SettingsRecekon>(File.ReadAllText(configPath)).RunWithWindows;
+        }
+    }
+}

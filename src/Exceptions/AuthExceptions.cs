@@ -1,0 +1,61 @@
+using Recekon.Properties;
+using Recekon.Utils;
+using System;
+
+namespace Recekon.Exceptions
+{
+    /// <summary>
+    /// Login failure carrying a TypeCallBack; BackgroundWorkerLogin reads only typeCallBack, so the
+    /// message constructors leave it at the enum default.
+    /// </summary>
+    public class AuthExceptions : Exception
+    {
+        /// <summary>
+        /// Private and hides nothing from Exception.Message, so base.Message stays the framework
+        /// default.
+        /// </summary>
+        string message { get; set; }
+        public Const.TypeCallBack typeCallBack { get; set; }
+
+        public AuthExceptions(string message)
+        {
+            this.message = message;
+        }
+
+        public AuthExceptions()
+        {
+            this.message = Resources.LoginFail;
+        }
+
+        public AuthExceptions(Const.TypeCallBack typeCallBack)
+        {
+            this.typeCallBack = typeCallBack;
+        }
+    }
+
+    /// <summary>
+    /// Upload failure with an optional server code; the two-argument constructor chains and then
+    /// sets message again.
+    /// </summary>
+    public class UploadExceptions : Exception
+    {
+        public string message { get; set; }
+        public string code { get; set; }
+
+        public UploadExceptions(string message)
+        {
+            this.message = message;
+        }
+
+        public UploadExceptions(string message, string code) : this(message)
+        {
+            this.message = message;
+            this.code = code;
+        }
+
+        public UploadExceptions()
+        {
+            this.message = Resources.UploadException;
+        }
+    }
+}
