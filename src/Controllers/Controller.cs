@@ -102,6 +102,8 @@ namespace Recekon.Controllers
         public void SaveFileConfig()
         {
             string configPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Sentry\\Config.txt";
+            // Only an installer makes the Sentry folder.
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(configPath));
             Config config = new Config(Assembly.GetExecutingAssembly().GetName().Version.ToString(), Const.VERSION_CODE, Settings.Default.SipsPath, Settings.Default.SipsName, Settings.Default.SipsPathIndex, Settings.Default.SipsPathData);
             System.IO.File.WriteAllText(configPath, JsonConvert.SerializeObject(config));
         }
