@@ -39,9 +39,6 @@ namespace Recekon.Controllers
             // Blocks on .Result; callers run this on a background worker so the UI thread is not
             // held.
             HttpResponseMessage response = client.PostAsync(Settings.Default.UriLogin, requestContent).Result;
-            // Parsed before the status check, so a non-JSON error body throws JsonReaderException
-            // rather than AuthExceptions.
-            var json = Newtonsoft.Json.Linq.JObject.Parse(response.Content.ReadAsStringAsync().Result.ToString());
             log.Debug("login status: " + response.StatusCode.ToString());
             // Order matters: 403/400 mean terminated account, 429 an IP lock, 401 a bad login, any
             // other failure API unavailable.
@@ -55,6 +52,9 @@ namespace Recekon.Controllers
             {
                 throw new AuthExceptions(response.StatusCode.ToString() == "Unauthorized" ? Utils.Const.TypeCallBack.LOGIN_FAIL : Utils.Const.TypeCallBack.API_UNAVAILABLE);
             }
+            // Parsed after the status checks, so an error answer whose body is not JSON still gets
+            // its own TypeCallBack.
+            var json = Newtonsoft.Json.Linq.JObject.Parse(response.Content.ReadAsStringAsync().Result.ToString());
             Pharmacy pharmacy = new Pharmacy((int)json["id"], json["pharmacy"]["name"].ToString(), json["pharmacy"]["phone_number"].ToString());
             // Token and password are saved only after a success status, so a failed login keeps
             // the previous files.
@@ -68,12 +68,10 @@ namespace Recekon.Controllers
         {
             try
             {
-                // ASCII encoding turns non-ASCII characters into '?', so such a password reads
-                // back changed.
-                byte[] EntropyData = Encoding.ASCII.GetBytes(pass);
-                // OpenOrCreate does not truncate; a shorter blob leaves old bytes at the end and
-                // GetPassword then decrypts the whole file length.
-                FileStream WriteEntropySteam = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data2.dat", FileMode.OpenOrCreate);
+                // UTF-8, so a password with non-ASCII characters reads back whole.
+                byte[] EntropyData = Encoding.UTF8.GetBytes(pass);
+                // Create replaces the file, since GetPassword decrypts the whole file length.
+                FileStream WriteEntropySteam = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data2.dat", FileMode.Create);
                 // LocalMachine scope lets any account on this machine decrypt the file, but not
                 // another machine.
                 EncryptDataToStream(EntropyData, null, DataProtectionScope.LocalMachine, WriteEntropySteam);
@@ -99,7 +97,7 @@ namespace Recekon.Controllers
                 // The whole file length is treated as one protected blob.
                 var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, ReadEntropyStream, (int)ReadEntropyStream.Length);
                 ReadEntropyStream.Close();
-                Password = Encoding.ASCII.GetString(data);
+                Password = Encoding.UTF8.GetString(data);
                 return true;
             }
             catch (Exception)
@@ -115,7 +113,7 @@ namespace Recekon.Controllers
             {
 
                 byte[] EntropyData = Encoding.ASCII.GetBytes(token);
-                FileStream WriteEntropySteam = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.OpenOrCreate);
+                FileStream WriteEntropySteam = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Create);
                 EncryptDataToStream(EntropyData, null, DataProtectionScope.LocalMachine, WriteEntropySteam);
                 ApiToken = token;
                 WriteEntropySteam.Close();

@@ -49,6 +49,7 @@ namespace Recekon.Controllers
                 while (recall > 0)
                 {
                     recall--;
+                    StreamContent streamContent = null;
                     try
                     {
                         string fileName = (string)e.Argument;
@@ -57,9 +58,9 @@ namespace Recekon.Controllers
                         MultipartFormDataContent form = new MultipartFormDataContent();
                         string file = Path.Combine(Properties.Settings.Default.SipsPathData, fileName);
                         string fileIndex = Path.Combine(Properties.Settings.Default.SipsPathIndex, fileName);
-                        // Opened before the request; on exceptions the stream is not disposed,
-                        // which can keep the file locked.
-                        StreamContent streamContent = new StreamContent(File.OpenRead(file));
+                        // Opened before the request and disposed in the finally below, so no try
+                        // leaves the file locked.
+                        streamContent = new StreamContent(File.OpenRead(file));
                         client.AddFileToForm(streamContent, form, file, "file");
                         // The stored plain password goes with every upload as a form field.
                         form.Add(new StringContent(AuthController.Password), "password");
@@ -131,6 +132,10 @@ namespace Recekon.Controllers
                         Controller.log.Error(exception);
                         // One second pause before the next try after a network or file error.
                         System.Threading.Thread.Sleep(1000);
+                    }
+                    finally
+                    {
+                        streamContent?.Dispose();
                     }
                 }
             
