@@ -68,6 +68,8 @@ namespace Recekon.Controllers
         {
             try
             {
+                // Set first, so this run keeps the sign-in even when the file cannot be written.
+                Password = pass;
                 // UTF-8, so a password with non-ASCII characters reads back whole.
                 byte[] EntropyData = Encoding.UTF8.GetBytes(pass);
                 // Create replaces the file, since GetPassword decrypts the whole file length.
@@ -75,7 +77,6 @@ namespace Recekon.Controllers
                 // LocalMachine scope lets any account on this machine decrypt the file, but not
                 // another machine.
                 EncryptDataToStream(EntropyData, null, DataProtectionScope.LocalMachine, WriteEntropySteam);
-                Password = pass;
                 WriteEntropySteam.Close();
             }
             catch (Exception ex)
@@ -92,13 +93,14 @@ namespace Recekon.Controllers
         {
             try
             {
-
-                FileStream ReadEntropyStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data2.dat", FileMode.Open);
-                // The whole file length is treated as one protected blob.
-                var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, ReadEntropyStream, (int)ReadEntropyStream.Length);
-                ReadEntropyStream.Close();
-                Password = Encoding.UTF8.GetString(data);
-                return true;
+                using (FileStream ReadEntropyStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data2.dat", FileMode.Open))
+                {
+                    // The whole file length is treated as one protected blob.
+                    var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, ReadEntropyStream, (int)ReadEntropyStream.Length);
+                    ReadEntropyStream.Close();
+                    Password = Encoding.UTF8.GetString(data);
+                    return true;
+                }
             }
             catch (Exception)
             {
@@ -111,11 +113,10 @@ namespace Recekon.Controllers
         {
             try
             {
-
+                ApiToken = token;
                 byte[] EntropyData = Encoding.ASCII.GetBytes(token);
                 FileStream WriteEntropySteam = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Create);
                 EncryptDataToStream(EntropyData, null, DataProtectionScope.LocalMachine, WriteEntropySteam);
-                ApiToken = token;
                 WriteEntropySteam.Close();
             }
             catch (Exception ex)
@@ -131,12 +132,13 @@ namespace Recekon.Controllers
         {
             try
             {
-
-                FileStream ReadEntropyStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Open);
-                var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, ReadEntropyStream, (int)ReadEntropyStream.Length);
-                ReadEntropyStream.Close();
-                ApiToken = Encoding.ASCII.GetString(data);
-                return true;
+                using (FileStream ReadEntropyStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Open))
+                {
+                    var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, ReadEntropyStream, (int)ReadEntropyStream.Length);
+                    ReadEntropyStream.Close();
+                    ApiToken = Encoding.ASCII.GetString(data);
+                    return true;
+                }
             }
             catch (Exception)
             {

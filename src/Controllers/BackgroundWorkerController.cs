@@ -35,9 +35,12 @@ namespace Recekon.Controllers
         /// </summary>
         private void BackgroundWorkerUploadSipsCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (Controller.sipsNameList.Count > 0)
+            lock (Controller.sipsNameListLock)
             {
-                controller.UploadFileSips(Controller.sipsNameList.Dequeue().ToString());
+                if (Controller.sipsNameList.Count > 0)
+                {
+                    controller.UploadFileSips(Controller.sipsNameList.Dequeue().ToString());
+                }
             }
         }
 

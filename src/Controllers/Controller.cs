@@ -22,10 +22,11 @@ namespace Recekon.Controllers
         UtilsFunction utilsFunction;
         BackgroundWorkerController backgroundWorkerController;
         /// <summary>
-        /// Non-generic and shared; it is touched from the watcher, the UI and worker completion
-        /// without a lock.
+        /// Non-generic and shared; it is touched from the watcher, the UI and worker completion,
+        /// each under sipsNameListLock, which also keeps the upload worker from starting twice.
         /// </summary>
         public static Queue sipsNameList = new Queue();
+        public static readonly object sipsNameListLock = new object();
         public static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof(App));
         public event EventHandler<Const.TypeCallBack> eventCallBack;
 
@@ -122,12 +123,15 @@ namespace Recekon.Controllers
         /// </summary>
         public void UploadAllSips()
         {
-            // A missing INDEX folder yields an empty queue, and nothing uploads.
-            sipsNameList = fileController.GetAllFileInFolder(Settings.Default.SipsPathIndex);
-
-            if (sipsNameList.Count > 0)
+            lock (sipsNameListLock)
             {
-                UploadFileSips(sipsNameList.Dequeue().ToString());
+                // A missing INDEX folder yields an empty queue, and nothing uploads.
+                sipsNameList = fileController.GetAllFileInFolder(Settings.Default.SipsPathIndex);
+
+                if (sipsNameList.Count > 0)
+                {
+                    UploadFileSips(sipsNameList.Dequeue().ToString());
+                }
             }
         }
 
@@ -159,13 +163,16 @@ namespace Recekon.Controllers
        /// </summary>
        public void HandleCreateFile(string fileName)
         {
-            if (!backgroundWorkerController.backgroundWorkerUploadSips.IsBusy)
+            lock (sipsNameListLock)
             {
-                UploadAllSips();
-            }
-            else if (utilsFunction.VerifyFileSips(fileName))
-            {
-                sipsNameList.Enqueue(fileName);
+                if (!backgroundWorkerController.backgroundWorkerUploadSips.IsBusy)
+                {
+                    UploadAllSips();
+                }
+                else if (utilsFunction.VerifyFileSips(fileName))
+                {
+                    sipsNameList.Enqueue(fileName);
+                }
             }
         }
 

@@ -76,7 +76,8 @@ namespace Recekon.Controllers
 
         /// <summary>
         /// Depth-first: checks all children of a folder for a name match before descending, skips
-        /// hidden folders, and returns null on access denied.
+        /// hidden folders, and returns null on access denied or another I/O error, such as a too-long
+        /// path.
         /// </summary>
         private string FindSipsFileInFolder(string directoryName, string searchValue)
         {
@@ -99,7 +100,7 @@ namespace Recekon.Controllers
                     }
                 }
             }
-            catch (UnauthorizedAccessException)
+            catch (Exception e) when (e is UnauthorizedAccessException || e is IOException)
             {
                 return null;
             }

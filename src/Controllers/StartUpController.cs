@@ -29,8 +29,7 @@ namespace Recekon.Controllers
                     File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Startup).Trim() + "\\Startup.Recekon.bat");                    
                 }
 
-                // Saved even when the file step failed inside CreateFileStartUp, since that method
-                // catches its own errors.
+                // Not reached when CreateFileStartUp fails, since that method logs and rethrows.
                 SaveStatusStartUpInSetting(needAutoRunWithWindows);
             } catch (Exception e)
             {
@@ -44,9 +43,9 @@ namespace Recekon.Controllers
             {
                 StreamWriter writerFileStartUp = new StreamWriter(Environment.GetFolderPath(Environment.SpecialFolder.Startup).Trim() + "\\Startup.Recekon.bat");
                 writerFileStartUp.WriteLine("@echo off");
-                // The cd is needed so the relative Recekon.exe resolves; a path with spaces is
-                // unquoted.
-                writerFileStartUp.WriteLine("cd " + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
+                // The cd /d is needed so the relative Recekon.exe resolves, also from another drive;
+                // a path with spaces is unquoted.
+                writerFileStartUp.WriteLine("cd /d " + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
                 writerFileStartUp.WriteLine("if exist Recekon.exe start Recekon.exe");
                 writerFileStartUp.WriteLine("exit");
                 writerFileStartUp.Close();
@@ -54,6 +53,7 @@ namespace Recekon.Controllers
             catch (Exception e)
             {
                 Controller.log.Error("Create File Start Up" + e);
+                throw;
             }
         }
 

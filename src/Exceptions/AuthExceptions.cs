@@ -11,18 +11,17 @@ namespace Recekon.Exceptions
     public class AuthExceptions : Exception
     {
         /// <summary>
-        /// Private and hides nothing from Exception.Message, so base.Message stays the framework
-        /// default.
+        /// Private; the message constructors also hand the text to Exception.Message.
         /// </summary>
         string message { get; set; }
         public Const.TypeCallBack typeCallBack { get; set; }
 
-        public AuthExceptions(string message)
+        public AuthExceptions(string message) : base(message)
         {
             this.message = message;
         }
 
-        public AuthExceptions()
+        public AuthExceptions() : base(Resources.LoginFail)
         {
             this.message = Resources.LoginFail;
         }
@@ -42,7 +41,7 @@ namespace Recekon.Exceptions
         public string message { get; set; }
         public string code { get; set; }
 
-        public UploadExceptions(string message)
+        public UploadExceptions(string message) : base(message)
         {
             this.message = message;
         }
@@ -53,7 +52,7 @@ namespace Recekon.Exceptions
             this.code = code;
         }
 
-        public UploadExceptions()
+        public UploadExceptions() : base(Resources.UploadException)
         {
             this.message = Resources.UploadException;
         }

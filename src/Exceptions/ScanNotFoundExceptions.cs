@@ -10,16 +10,16 @@ namespace Recekon.Exceptions
     class ScanNotFoundExceptions : Exception
     {
         /// <summary>
-        /// Private, so the text set here never reaches Exception.Message.
+        /// Private; the constructors also hand the text to Exception.Message.
         /// </summary>
         string message { get; set; }
 
-        public ScanNotFoundExceptions(string message)
+        public ScanNotFoundExceptions(string message) : base(message)
         {
             this.message = message;
         }
 
-        public ScanNotFoundExceptions()
+        public ScanNotFoundExceptions() : base(Resources.ScanException)
         {
             this.message = Resources.ScanException;
         }

@@ -58,6 +58,32 @@ namespace Recekon.Tests
             Assert.Equal("secret", AuthController.Password);
         }
 
+        [Fact]
+        public void LoginKeepsTheSignInForThisRunWhenTheFilesCannotBeWritten()
+        {
+            string folder = Path.GetDirectoryName(typeof(AuthController).Assembly.Location);
+            File.Delete(folder + "\\Data.dat");
+            File.Delete(folder + "\\Data2.dat");
+            // A folder in each file's place makes writing it fail, as in a read-only program folder.
+            Directory.CreateDirectory(folder + "\\Data.dat");
+            Directory.CreateDirectory(folder + "\\Data2.dat");
+            AuthController.ApiToken = AuthController.Password = "";
+            try
+            {
+                AnswerOnce(200, "{\"id\": 7, \"api_token\": \"token-7\", \"pharmacy\": {\"name\": \"さくら薬局\", \"phone_number\": \"0312345678\"}}");
+
+                new AuthController().Login(new User("0312345678", "secret"));
+
+                Assert.Equal("token-7", AuthController.ApiToken);
+                Assert.Equal("secret", AuthController.Password);
+            }
+            finally
+            {
+                Directory.Delete(folder + "\\Data.dat");
+                Directory.Delete(folder + "\\Data2.dat");
+            }
+        }
+
         [Theory]
         [InlineData(400, "{\"code\": \"terminated\"}", TypeCallBack.ACCOUNT_TERMINATED)]
         [InlineData(403, "{\"code\": \"terminated\"}", TypeCallBack.ACCOUNT_TERMINATED)]

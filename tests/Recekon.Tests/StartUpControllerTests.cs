@@ -16,6 +16,8 @@ namespace Recekon.Tests
             startUpController.EnableOrDisableStartUp(true);
             Assert.True(File.Exists(batchFile));
             Assert.Contains("start Recekon.exe", File.ReadAllText(batchFile));
+            // The drive switch, so the cd also works when the program is on another drive.
+            Assert.Contains("cd /d " + Path.GetDirectoryName(typeof(StartUpController).Assembly.Location), File.ReadAllText(batchFile));
             Assert.True(startUpController.GetStatusStartUpInSetting());
 
             startUpController.EnableOrDisableStartUp(false);
