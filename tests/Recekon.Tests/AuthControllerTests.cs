@@ -18,6 +18,8 @@ namespace Recekon.Tests
     /// </summary>
     public class AuthControllerTests
     {
+        private const string SignedIn = "{\"id\": 7, \"api_token\": \"token-7\", \"pharmacy\": {\"name\": \"さくら薬局\", \"phone_number\": \"0312345678\"}}";
+
         private static Task<string> AnswerOnce(int status, string body)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -44,7 +46,7 @@ namespace Recekon.Tests
         [Fact]
         public async Task LoginReturnsThePharmacyAndRemembersTokenAndPassword()
         {
-            var request = AnswerOnce(200, "{\"id\": 7, \"api_token\": \"token-7\", \"pharmacy\": {\"name\": \"さくら薬局\", \"phone_number\": \"0312345678\"}}");
+            var request = AnswerOnce(200, SignedIn);
 
             Pharmacy pharmacy = new AuthController().Login(new User("0312345678", "secret"));
 
@@ -70,7 +72,7 @@ namespace Recekon.Tests
             AuthController.ApiToken = AuthController.Password = "";
             try
             {
-                AnswerOnce(200, "{\"id\": 7, \"api_token\": \"token-7\", \"pharmacy\": {\"name\": \"さくら薬局\", \"phone_number\": \"0312345678\"}}");
+                AnswerOnce(200, SignedIn);
 
                 new AuthController().Login(new User("0312345678", "secret"));
 
