@@ -50,11 +50,11 @@ namespace Recekon.Controllers
                 throw new AuthExceptions(Utils.Const.TypeCallBack.ACCOUNT_IP_LOCKED);
             } else if (!response.IsSuccessStatusCode)
             {
-                throw new AuthExceptions(response.StatusCode.ToString() == "Unauthorized" ? Utils.Const.TypeCallBack.LOGIN_FAIL : Utils.Const.TypeCallBack.API_UNAVAILABLE);
+                throw new AuthExceptions(response.StatusCode == System.Net.HttpStatusCode.Unauthorized ? Utils.Const.TypeCallBack.LOGIN_FAIL : Utils.Const.TypeCallBack.API_UNAVAILABLE);
             }
             // Parsed after the status checks, so an error answer whose body is not JSON still gets
             // its own TypeCallBack.
-            var json = Newtonsoft.Json.Linq.JObject.Parse(response.Content.ReadAsStringAsync().Result.ToString());
+            var json = Newtonsoft.Json.Linq.JObject.Parse(response.Content.ReadAsStringAsync().Result);
             Pharmacy pharmacy = new Pharmacy((int)json["id"], json["pharmacy"]["name"].ToString(), json["pharmacy"]["phone_number"].ToString());
             // Token and password are saved only after a success status, so a failed login keeps
             // the previous files.
@@ -71,13 +71,13 @@ namespace Recekon.Controllers
                 // Set first, so this run keeps the sign-in even when the file cannot be written.
                 Password = pass;
                 // UTF-8, so a password with non-ASCII characters reads back whole.
-                byte[] EntropyData = Encoding.UTF8.GetBytes(pass);
+                byte[] passwordBytes = Encoding.UTF8.GetBytes(pass);
                 // Create replaces the file, since GetPassword decrypts the whole file length.
-                FileStream WriteEntropySteam = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data2.dat", FileMode.Create);
+                FileStream writeStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data2.dat", FileMode.Create);
                 // LocalMachine scope lets any account on this machine decrypt the file, but not
                 // another machine.
-                EncryptDataToStream(EntropyData, null, DataProtectionScope.LocalMachine, WriteEntropySteam);
-                WriteEntropySteam.Close();
+                EncryptDataToStream(passwordBytes, null, DataProtectionScope.LocalMachine, writeStream);
+                writeStream.Close();
             }
             catch (Exception ex)
             {
@@ -93,11 +93,11 @@ namespace Recekon.Controllers
         {
             try
             {
-                using (FileStream ReadEntropyStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data2.dat", FileMode.Open))
+                using (FileStream readStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data2.dat", FileMode.Open))
                 {
                     // The whole file length is treated as one protected blob.
-                    var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, ReadEntropyStream, (int)ReadEntropyStream.Length);
-                    ReadEntropyStream.Close();
+                    var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, readStream, (int)readStream.Length);
+                    readStream.Close();
                     Password = Encoding.UTF8.GetString(data);
                     return true;
                 }
@@ -114,10 +114,10 @@ namespace Recekon.Controllers
             try
             {
                 ApiToken = token;
-                byte[] EntropyData = Encoding.ASCII.GetBytes(token);
-                FileStream WriteEntropySteam = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Create);
-                EncryptDataToStream(EntropyData, null, DataProtectionScope.LocalMachine, WriteEntropySteam);
-                WriteEntropySteam.Close();
+                byte[] tokenBytes = Encoding.ASCII.GetBytes(token);
+                FileStream writeStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Create);
+                EncryptDataToStream(tokenBytes, null, DataProtectionScope.LocalMachine, writeStream);
+                writeStream.Close();
             }
             catch (Exception ex)
             {
@@ -132,10 +132,10 @@ namespace Recekon.Controllers
         {
             try
             {
-                using (FileStream ReadEntropyStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Open))
+                using (FileStream readStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Open))
                 {
-                    var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, ReadEntropyStream, (int)ReadEntropyStream.Length);
-                    ReadEntropyStream.Close();
+                    var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, readStream, (int)readStream.Length);
+                    readStream.Close();
                     ApiToken = Encoding.ASCII.GetString(data);
                     return true;
                 }
