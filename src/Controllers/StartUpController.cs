@@ -19,7 +19,6 @@ namespace Recekon.Controllers
         {
             try
             {
-                Environment.GetFolderPath(Environment.SpecialFolder.Startup).Trim();
                 if (needAutoRunWithWindows)
                 {
                     CreateFileStartUp();

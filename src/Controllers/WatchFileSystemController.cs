@@ -20,14 +20,12 @@ namespace Recekon.Controllers
             StopWatchFile();
             Controller.log.Debug("Stop watch file befor start");
             string watchFolder = Properties.Settings.Default.SipsPathIndex;
-            Controller.log.Debug(("\n \n watchFolder " + watchFolder + System.IO.Directory.Exists(watchFolder)));
+            Controller.log.Debug("\n \n watchFolder " + watchFolder + System.IO.Directory.Exists(watchFolder));
 
             // If the folder is missing, nothing is watched, because the old watcher was already
             // stopped above.
             if (System.IO.Directory.Exists(watchFolder))
              {
-                 
-                fileSystem = null;
                 fileSystem = new System.IO.FileSystemWatcher(watchFolder)
                  {
                      EnableRaisingEvents = true
