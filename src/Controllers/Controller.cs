@@ -153,8 +153,7 @@ namespace Recekon.Controllers
 
         public void InitWatchFile()
         {
-            HandleCreateFileDelegate handleCreate = new HandleCreateFileDelegate(HandleCreateFile);
-            watchFileController.WatchFileSipsCreate(handleCreate);
+            watchFileController.WatchFileSipsCreate(HandleCreateFile);
         }
 
        /// <summary>
