@@ -21,16 +21,16 @@ namespace Recekon.Controllers
         /// </summary>
         private ArrayList ScanDiskList()
         {
-            var driverList = new ArrayList();
+            var driveList = new ArrayList();
             var allDrives = DriveInfo.GetDrives();
             foreach (DriveInfo drive in allDrives)
             {
                 if (drive.IsReady)
                 {
-                    driverList.Add(drive);
+                    driveList.Add(drive);
                 }
             }
-            return driverList;
+            return driveList;
         }
 
         /// <summary>
@@ -57,8 +57,8 @@ namespace Recekon.Controllers
         {
             try
             {
-                ArrayList driverList = ScanDiskList();
-                foreach (DriveInfo drive in driverList)
+                ArrayList driveList = ScanDiskList();
+                foreach (DriveInfo drive in driveList)
                 {
                     var sipsFolder = FindSipsFileInFolder(drive.Name, searchValue);
                     if (sipsFolder != null)
