@@ -97,7 +97,6 @@ namespace Recekon.Controllers
                 {
                     // The whole file length is treated as one protected blob.
                     var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, readStream, (int)readStream.Length);
-                    readStream.Close();
                     Password = Encoding.UTF8.GetString(data);
                     return true;
                 }
@@ -135,7 +134,6 @@ namespace Recekon.Controllers
                 using (FileStream readStream = new FileStream(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Data.dat", FileMode.Open))
                 {
                     var data = DecryptDataFromStream(null, DataProtectionScope.LocalMachine, readStream, (int)readStream.Length);
-                    readStream.Close();
                     ApiToken = Encoding.ASCII.GetString(data);
                     return true;
                 }
